@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 
 namespace DaYinDll
 {
-    public class DaYinDll
+    public partial class DaYinDll
     {
         public int CheckUse(string json, int IsSurcess) {
             Dymanagr.Managr dyManager = new Dymanagr.Managr();

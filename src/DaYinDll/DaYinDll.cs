@@ -7,7 +7,7 @@ using System.Threading;
 
 namespace DaYinDll
 {
-    public class DaYinDll
+    public partial class DaYinDll
     {
         /// <summary>
         /// 调用前台APi接口

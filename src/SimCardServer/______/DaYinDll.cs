@@ -1,6 +1,5 @@
 using DyControl;
 using System.Drawing.Printing;
-using tab;
 
 namespace DaYinDll
 {
