@@ -96,6 +96,18 @@ namespace DaYinDll.Tests
         }
 
         [Fact]
+        public void CheckOutWithCount_WritesLeavingRow()
+        {
+            string room = "C" + serial;
+            Assert.True(dll.CheckUse(Json("CheckIn", room, Card("450101199305056789"))));
+
+            Assert.Equal(1, dll.CheckUse(Json("CheckOut", room, Card("450101199305056789")), 0));
+
+            Assert.Single(Rows(room + "450101199305056789" + serial), m => m.ISTATUS == "3");
+            Assert.Empty(agr.find(room));
+        }
+
+        [Fact]
         public void CheckChange_ChecksOutOfOldRoomAndIntoNewRoom()
         {
             string oldRoom = "A" + serial, newRoom = "B" + serial;
