@@ -216,10 +216,10 @@ class TdsSession
                 } while (reader.NextResult());
                 if (reader.RecordsAffected >= 0) WriteDone(w, inner, DoneMore | DoneCount, CommandOf(sql), reader.RecordsAffected);
             }
-            catch (Exception e) when (e is SqliteException || e is OverflowException)
+            catch (SqliteException e)
             {
                 w.BaseStream.SetLength(0);
-                WriteError(w, e is SqliteException s ? s.Message : "arithmetic overflow: " + e.Message);
+                WriteError(w, e.Message);
                 WriteDone(w, final, DoneError, 0, 0);
                 return;
             }
