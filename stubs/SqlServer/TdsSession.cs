@@ -62,7 +62,7 @@ class TdsSession
         byte[] header = new byte[8];
         while (true)
         {
-            if (!ReadFully(header, header.Length))
+            if (net.ReadAtLeast(header, header.Length, throwOnEndOfStream: false) < header.Length)
             {
                 body = null;
                 if (message.Length == 0) return false;
@@ -70,22 +70,11 @@ class TdsSession
             }
             type = header[0];
             byte[] payload = new byte[((header[2] << 8) | header[3]) - 8];
-            if (!ReadFully(payload, payload.Length)) throw new IOException("connection ended inside a packet");
+            net.ReadExactly(payload);
             message.Write(payload);
             if ((header[1] & 0x01) != 0) break;
         }
         body = message.ToArray();
-        return true;
-    }
-
-    bool ReadFully(byte[] buffer, int count)
-    {
-        for (int read = 0; read < count;)
-        {
-            int n = net.Read(buffer, read, count - read);
-            if (n == 0) return false;
-            read += n;
-        }
         return true;
     }
 
