@@ -173,6 +173,9 @@ namespace DaYinDll.Tests
 
             Assert.Equal(all.Count, agr.findNum(new Mode()));
             Assert.Equal(all.Skip(1).Take(2).Select(m => m.ID), agr.find(new Mode(), 1, 2).Select(m => m.ID));
+
+            Assert.Equal(2, agr.findNum(new Mode { IORDERNO = serial }));
+            Assert.Equal(new[] { "乙" }, agr.find(new Mode { IORDERNO = serial, INAME = "乙" }, -1, 0).Select(m => m.INAME));
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
+using System.Reflection;
 using System.Text;
 using Dymanagr;
 using DyMode;
@@ -438,6 +439,7 @@ namespace DyControl
             StringBuilder strSql = new StringBuilder("select count(*)  from T_DYTH_GUEST where 1=1 ");
             SqlConnection conn = ConnectionManager.getConnection();
             SqlCommand cmd = new SqlCommand(strSql.ToString(), conn);
+            addConditions(entity, strSql, cmd);
             SqlDataReader reader = null;
             try
             {
@@ -471,6 +473,7 @@ namespace DyControl
             StringBuilder strSql = new StringBuilder("select ID,IORDERNO,IGUESTTYPE,INAME,FIRSTNAME,LASTNAME,ISEX,IBIRTHDAY,IDTYPE,IDCODE,IDISTRICTID,IADDRESS,IROOMID,ILTIME,ILWAITER,IETIME,IEWAITER,IPHOTO,ICOUNTRY,INATION,ISUMMARY,ISTATUS,IDPHOTO,ICOMPANY,IRESULT,ITHRESHOLD,IDEGREE,STAYPHONE,VISATYPE,VISACODE,VISADATE,VISAORGAN,INDATE,INPORT,DREAD,DREADTIME,DREADREM from T_DYTH_GUEST where 1=1 ");
             SqlConnection conn = ConnectionManager.getConnection();
             SqlCommand cmd = new SqlCommand(strSql.ToString(), conn);
+            addConditions(entity, strSql, cmd);
             SqlDataReader reader = null;
             try
             {
@@ -536,6 +539,21 @@ namespace DyControl
                 conn.Close();
             }
             return list;
+        }
+
+        /// <summary>
+        /// 实体中有值的属性作为查询条件(图片除外)
+        /// </summary>
+        private static void addConditions(Mode entity, StringBuilder strSql, SqlCommand cmd)
+        {
+            foreach (PropertyInfo property in typeof(Mode).GetProperties())
+            {
+                string value = (string)property.GetValue(entity, null);
+                if (string.IsNullOrEmpty(value) || property.Name == "IPHOTO" || property.Name == "IDPHOTO") continue;
+                strSql.Append(" and " + property.Name + " = @" + property.Name);
+                cmd.Parameters.Add(property.Name, SqlDbType.NVarChar).Value = value;
+            }
+            cmd.CommandText = strSql.ToString();
         }
         #endregion
 
