@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -176,6 +177,9 @@ namespace DaYinDll.Tests
 
             Assert.Equal(2, agr.findNum(new Mode { IORDERNO = serial }));
             Assert.Equal(new[] { "乙" }, agr.find(new Mode { IORDERNO = serial, INAME = "乙" }, -1, 0).Select(m => m.INAME));
+
+            dll.Init("Data Source=127.0.0.1,1;User ID=sa;Password=stand-in;Connect Timeout=2");
+            Assert.Throws<SqlException>(() => agr.find(new Mode(), -1, 0));
         }
 
         [Fact]

@@ -532,6 +532,7 @@ namespace DyControl
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
