@@ -150,9 +150,9 @@ namespace DaYinDll
                     return true;
                 }
             }
-            catch (Exception kkk)
+            catch (Exception ex)
             {
-                Console.WriteLine(JsonConvert.SerializeObject(kkk));
+                Console.WriteLine(JsonConvert.SerializeObject(ex));
             }
             return false;
         }
