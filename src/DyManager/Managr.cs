@@ -20,9 +20,7 @@ namespace Dymanagr
 
         public Mode get(String id)
         {
-
-            Mode model= new Control().get(id);
-            return model;
+            return new Control().get(id);
         }
 
         public void update(Mode entity)
