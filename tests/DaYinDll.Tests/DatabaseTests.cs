@@ -109,6 +109,29 @@ namespace DaYinDll.Tests
         }
 
         [Fact]
+        public void RoomGuests_ReleaseTheConnectionWhenARowCannotBeRead()
+        {
+            string room = "P" + serial;
+            agr.add(new Mode { IORDERNO = serial, IROOMID = room, IPHOTO = Convert.ToBase64String(new byte[] { 1, 2, 3 }) });
+            try
+            {
+                dll.Init(Environment.GetEnvironmentVariable("DAYIN_SQL") + ";Max Pool Size=1;Connect Timeout=2");
+                Assert.ThrowsAny<Exception>(() => agr.find(room));
+                Assert.Equal(1, agr.findNum(new Mode { IROOMID = room }));
+            }
+            finally
+            {
+                using (SqlConnection conn = new SqlConnection(Environment.GetEnvironmentVariable("DAYIN_SQL")))
+                using (SqlCommand cmd = new SqlCommand("delete T_DYTH_GUEST where IROOMID = @room", conn))
+                {
+                    cmd.Parameters.AddWithValue("room", room);
+                    conn.Open();
+                    cmd.ExecuteNonQuery();
+                }
+            }
+        }
+
+        [Fact]
         public void CheckChange_ChecksOutOfOldRoomAndIntoNewRoom()
         {
             string oldRoom = "A" + serial, newRoom = "B" + serial;

@@ -572,52 +572,58 @@ namespace DyControl
             SqlCommand cmd = new SqlCommand(strSql.ToString(), conn);
             cmd.Parameters.Add("roomname", SqlDbType.NVarChar).Value = roomname ?? "";
             SqlDataReader reader = null;
-            conn.Open();
-            reader = cmd.ExecuteReader();
-            while (reader.Read())
+            try
             {
-                Mode model = new Mode();
-                model.ID = MySqlDataReader.GetInt(reader, 0);
-                model.IORDERNO = MySqlDataReader.GetString(reader, 1);
-                model.IGUESTTYPE = MySqlDataReader.GetString(reader, 2);
-                model.INAME = MySqlDataReader.GetString(reader, 3);
-                model.FIRSTNAME = MySqlDataReader.GetString(reader, 4);
-                model.LASTNAME = MySqlDataReader.GetString(reader, 5);
-                model.ISEX = MySqlDataReader.GetString(reader, 6);
-                model.IBIRTHDAY = MySqlDataReader.GetString(reader, 7);
-                model.IDTYPE = MySqlDataReader.GetString(reader, 8);
-                model.IDCODE = MySqlDataReader.GetString(reader, 9);
-                model.IDISTRICTID = MySqlDataReader.GetString(reader, 10);
-                model.IADDRESS = MySqlDataReader.GetString(reader, 11);
-                model.IROOMID = MySqlDataReader.GetString(reader, 12);
-                model.ILTIME = MySqlDataReader.GetString(reader, 13);
-                model.ILWAITER = MySqlDataReader.GetString(reader, 14);
-                model.IETIME = MySqlDataReader.GetString(reader, 15);
-                model.IEWAITER = MySqlDataReader.GetString(reader, 16);
-                model.IPHOTO = Managr.ConventBitmap(MySqlDataReader.GetImage(reader, 17));
-                model.ICOUNTRY = MySqlDataReader.GetString(reader, 18);
-                model.INATION = MySqlDataReader.GetString(reader, 19);
-                model.ISUMMARY = MySqlDataReader.GetString(reader, 20);
-                model.ISTATUS = MySqlDataReader.GetString(reader, 21);
-                model.IDPHOTO = Managr.ConventBitmap(MySqlDataReader.GetImage(reader, 22));
-                model.ICOMPANY = MySqlDataReader.GetString(reader, 23);
-                model.IRESULT = MySqlDataReader.GetString(reader, 24);
-                model.ITHRESHOLD = MySqlDataReader.GetString(reader, 25);
-                model.IDEGREE = MySqlDataReader.GetString(reader, 26);
-                model.STAYPHONE = MySqlDataReader.GetString(reader, 27);
-                model.VISATYPE = MySqlDataReader.GetString(reader, 28);
-                model.VISACODE = MySqlDataReader.GetString(reader, 29);
-                model.VISADATE = MySqlDataReader.GetString(reader, 30);
-                model.VISAORGAN = MySqlDataReader.GetString(reader, 31);
-                model.INDATE = MySqlDataReader.GetString(reader, 32);
-                model.INPORT = MySqlDataReader.GetString(reader, 33);
-                model.DREAD = MySqlDataReader.GetString(reader, 34);
-                model.DREADTIME = MySqlDataReader.GetString(reader, 35);
-                model.DREADREM = MySqlDataReader.GetString(reader, 36);
-                list.Add(model);
+                conn.Open();
+                reader = cmd.ExecuteReader();
+                while (reader.Read())
+                {
+                    Mode model = new Mode();
+                    model.ID = MySqlDataReader.GetInt(reader, 0);
+                    model.IORDERNO = MySqlDataReader.GetString(reader, 1);
+                    model.IGUESTTYPE = MySqlDataReader.GetString(reader, 2);
+                    model.INAME = MySqlDataReader.GetString(reader, 3);
+                    model.FIRSTNAME = MySqlDataReader.GetString(reader, 4);
+                    model.LASTNAME = MySqlDataReader.GetString(reader, 5);
+                    model.ISEX = MySqlDataReader.GetString(reader, 6);
+                    model.IBIRTHDAY = MySqlDataReader.GetString(reader, 7);
+                    model.IDTYPE = MySqlDataReader.GetString(reader, 8);
+                    model.IDCODE = MySqlDataReader.GetString(reader, 9);
+                    model.IDISTRICTID = MySqlDataReader.GetString(reader, 10);
+                    model.IADDRESS = MySqlDataReader.GetString(reader, 11);
+                    model.IROOMID = MySqlDataReader.GetString(reader, 12);
+                    model.ILTIME = MySqlDataReader.GetString(reader, 13);
+                    model.ILWAITER = MySqlDataReader.GetString(reader, 14);
+                    model.IETIME = MySqlDataReader.GetString(reader, 15);
+                    model.IEWAITER = MySqlDataReader.GetString(reader, 16);
+                    model.IPHOTO = Managr.ConventBitmap(MySqlDataReader.GetImage(reader, 17));
+                    model.ICOUNTRY = MySqlDataReader.GetString(reader, 18);
+                    model.INATION = MySqlDataReader.GetString(reader, 19);
+                    model.ISUMMARY = MySqlDataReader.GetString(reader, 20);
+                    model.ISTATUS = MySqlDataReader.GetString(reader, 21);
+                    model.IDPHOTO = Managr.ConventBitmap(MySqlDataReader.GetImage(reader, 22));
+                    model.ICOMPANY = MySqlDataReader.GetString(reader, 23);
+                    model.IRESULT = MySqlDataReader.GetString(reader, 24);
+                    model.ITHRESHOLD = MySqlDataReader.GetString(reader, 25);
+                    model.IDEGREE = MySqlDataReader.GetString(reader, 26);
+                    model.STAYPHONE = MySqlDataReader.GetString(reader, 27);
+                    model.VISATYPE = MySqlDataReader.GetString(reader, 28);
+                    model.VISACODE = MySqlDataReader.GetString(reader, 29);
+                    model.VISADATE = MySqlDataReader.GetString(reader, 30);
+                    model.VISAORGAN = MySqlDataReader.GetString(reader, 31);
+                    model.INDATE = MySqlDataReader.GetString(reader, 32);
+                    model.INPORT = MySqlDataReader.GetString(reader, 33);
+                    model.DREAD = MySqlDataReader.GetString(reader, 34);
+                    model.DREADTIME = MySqlDataReader.GetString(reader, 35);
+                    model.DREADREM = MySqlDataReader.GetString(reader, 36);
+                    list.Add(model);
+                }
             }
-            if (reader != null) reader.Close();
-            conn.Close();
+            finally
+            {
+                if (reader != null) reader.Close();
+                conn.Close();
+            }
             return list;
         }
         #endregion
@@ -691,13 +697,20 @@ namespace DyControl
             SqlCommand cmd = new SqlCommand(sql, conn);
             cmd.Parameters.Add("CODETYPE", SqlDbType.NVarChar).Value = dictionary ?? "";
             SqlDataReader reader = null;
-            conn.Open();
-            reader = cmd.ExecuteReader();
-            while (reader.Read())
+            try
             {
-                list.Add(reader.GetSqlValue(1));
+                conn.Open();
+                reader = cmd.ExecuteReader();
+                while (reader.Read())
+                {
+                    list.Add(reader.GetSqlValue(1));
+                }
             }
-            conn.Close();
+            finally
+            {
+                if (reader != null) reader.Close();
+                conn.Close();
+            }
             return list;
         }
 
@@ -710,13 +723,20 @@ namespace DyControl
             cmd.Parameters.Add("CODETYPE", SqlDbType.NVarChar).Value = dictionary ?? "";
             cmd.Parameters.Add("Title", SqlDbType.NVarChar).Value = Title ?? "";
             SqlDataReader reader = null;
-            conn.Open();
-            reader = cmd.ExecuteReader();
-            while (reader.Read())
+            try
             {
-                list.Add(reader.GetSqlValue(1));
+                conn.Open();
+                reader = cmd.ExecuteReader();
+                while (reader.Read())
+                {
+                    list.Add(reader.GetSqlValue(1));
+                }
             }
-            conn.Close();
+            finally
+            {
+                if (reader != null) reader.Close();
+                conn.Close();
+            }
             return list.Count>0 ? list[0].ToString() : "0";
         }
     }
